@@ -161,16 +161,16 @@ namespace SylaNex.ThreeM.Model {
         }
 
         /// <summary>
-        /// Checks only the non-bridge teeth gathered by Init; bridge teeth and pontics are not
-        /// considered. Null or empty Teeth counts as one jaw.
+        /// Checks the non-bridge teeth gathered by Init and every bridge's teeth, pontics
+        /// included. Null Teeth, or no teeth at all, counts as one jaw.
         /// </summary>
         public bool AllSameJaw() {
-            if (Teeth == null || Teeth.Count == 0) {
+            if (Teeth == null || Teeth.Count == 0 && !this.Bridges.Any()) {
                 return true;
             }
 
             var list = new List<string>();
-            foreach (var r in Teeth) {
+            foreach (var r in Teeth.Concat(this.Bridges.SelectMany(b => b.Teeth))) {
                 list.Add(r.ToothId.ToString() ?? "");
             }
 
@@ -307,7 +307,9 @@ namespace SylaNex.ThreeM.Model {
             ThreeMProject project = null;
             try {
                 // Deserialization and file errors reach the caller unchanged.
-                project = (ThreeMProject)xmlser.Deserialize(new FileStream(fileName, FileMode.Open, FileAccess.Read));
+                using (var stream = new FileStream(fileName, FileMode.Open, FileAccess.Read)) {
+                    project = (ThreeMProject)xmlser.Deserialize(stream);
+                }
             }
             catch (Exception) {
                 throw;

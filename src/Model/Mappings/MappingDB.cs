@@ -158,6 +158,9 @@ namespace SylaNex.ThreeM.Model.Mappings {
             set;
         }
 
+        /// <summary>
+        /// may contain more than one material (for multilayer restos)
+        /// </summary>
         [XmlElement("Material")]
         public string Material {
             get;
@@ -194,6 +197,10 @@ namespace SylaNex.ThreeM.Model.Mappings {
     }
 
     public class ReconstructionTypeMapping {
+        /// <summary>
+        /// You can use a "bridge" type here; then the bridging settings in the
+        /// mapping file will be used to to map brige abutments and pontics
+        /// </summary>
         [XmlElement("TypeImport")]
         public ThreeMRecoType TypeImport {
             get;
