@@ -133,8 +133,8 @@ namespace SylaNex.ThreeM {
           EnqueueProject(project);
         }
       }
-      catch {
-
+      catch (Exception ex) {
+        _log.ErrorFormat("Error listing projects in '{0}'. Error:\r\n{1}", _baseWatchDir, ex);
       }
     }
 

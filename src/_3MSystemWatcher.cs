@@ -37,7 +37,10 @@ namespace SylaNex.ThreeM
                     EnqueueProject(dir);
                 }
             }
-            catch { }
+            catch (Exception ex)
+            {
+                _log.ErrorFormat("Error listing projects in '{0}'. Error:\r\n{1}", _baseWatchDir, ex);
+            }
         }
 
         public _3MSystemWatcher(string baseWatchDir)
@@ -57,14 +60,14 @@ namespace SylaNex.ThreeM
                 string rest = fileNameOrDirectory;
                 string projectDir = null;
 
-                if (Directory.Exists(fileNameOrDirectory))
+                if (Directory.Exists(fileNameOrDirectory) && Path.GetDirectoryName(fileNameOrDirectory.TrimEnd('\\')) == _baseWatchDir.TrimEnd('\\'))
                 {
                     projectDir = fileNameOrDirectory;
                 }
                 else
                 {
-                    // A file path is reduced to its first component below the base directory. For
-                    // example, base\case7\scan\a.stl gives base\case7.
+                    // A file or nested folder path is reduced to its first component below the base
+                    // directory. For example, base\case7\scan\a.stl gives base\case7.
                     rest = rest.Replace(_baseWatchDir, "");
                     string[] pathComponents = rest.Split(new string[] { "\\" }, StringSplitOptions.RemoveEmptyEntries);
 
@@ -99,8 +102,10 @@ namespace SylaNex.ThreeM
                                                    }));
                 }
             }
-            catch 
-            { }
+            catch (Exception ex)
+            {
+                _log.ErrorFormat("Error queuing project '{0}'. Error:\r\n{1}", fileNameOrDirectory, ex);
+            }
         }
 
         /// <summary>
