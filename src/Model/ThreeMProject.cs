@@ -135,8 +135,7 @@ namespace SylaNex.ThreeM.Model {
 
             var dataFolder = String.Empty;
             try {
-                var projectFolder = Path.GetDirectoryName(ProjectFullName);
-                dataFolder = projectFolder;
+                dataFolder = Path.GetDirectoryName(ProjectFullName);
             }
             catch {
                 return null;
@@ -171,7 +170,7 @@ namespace SylaNex.ThreeM.Model {
 
             var list = new List<string>();
             foreach (var r in Teeth.Concat(this.Bridges.SelectMany(b => b.Teeth))) {
-                list.Add(r.ToothId.ToString() ?? "");
+                list.Add(r.ToothId.ToString());
             }
 
             return ToothServices.AllToothInSameJaws(list);
@@ -199,9 +198,7 @@ namespace SylaNex.ThreeM.Model {
             }
 
             foreach (var tooth in Teeth) {
-                var tn = tooth.ToothId;
-
-                if (ToothServices.GetJawForTooth(tn.ToString() ?? "") == jaw2test) {
+                if (ToothServices.GetJawForTooth(tooth.ToothId.ToString()) == jaw2test) {
                     return false;
                 }
             }
@@ -209,9 +206,7 @@ namespace SylaNex.ThreeM.Model {
             // Bridge teeth, including pontics, are checked here because Init leaves them out of
             // Teeth. A non-null Teeth means Init already built every bridge's Teeth.
             foreach (var tooth in this.Bridges.SelectMany(r => r.Teeth)) {
-                var tn = tooth.ToothId;
-
-                if (ToothServices.GetJawForTooth(tn.ToString() ?? "") == jaw2test) {
+                if (ToothServices.GetJawForTooth(tooth.ToothId.ToString()) == jaw2test) {
                     return false;
                 }
             }
@@ -258,19 +253,19 @@ namespace SylaNex.ThreeM.Model {
                 return false;
             }
 
-            var stls = from f in ScanList where !string.IsNullOrEmpty (f.FileName) && Path.GetExtension (f.FileName).Equals (".ply", StringComparison.InvariantCultureIgnoreCase) select f.FileName.Replace ("/", "\\");
+            var plyFiles = from f in ScanList where !string.IsNullOrEmpty (f.FileName) && Path.GetExtension (f.FileName).Equals (".ply", StringComparison.InvariantCultureIgnoreCase) select f.FileName.Replace ("/", "\\");
 
             var projectFolder = Path.GetDirectoryName(ProjectFullName);
 
-            foreach (var stl in stls) {
+            foreach (var plyFile in plyFiles) {
                 // Candidates are bare file names, so any folder in the scan entry is dropped. The
                 // lookup is only in the project folder. Example: "scan-12.ply" tries
                 // "scan-12.ply", "scan.ply" and "scan-hs.ply"; "scan-hs.ply" tries itself and
                 // "scan.ply".
-                var testStlNames = new List<string>();
-                testStlNames.Add(Path.GetFileName(stl));
-                var fileNameNoExt = Path.GetFileNameWithoutExtension(stl);
-                var extension = Path.GetExtension(stl);
+                var testPlyNames = new List<string>();
+                testPlyNames.Add(Path.GetFileName(plyFile));
+                var fileNameNoExt = Path.GetFileNameWithoutExtension(plyFile);
+                var extension = Path.GetExtension(plyFile);
 
                 //find last "-" and extract teeth if available
                 var pos = fileNameNoExt.IndexOf('-');
@@ -280,22 +275,22 @@ namespace SylaNex.ThreeM.Model {
                     var fileNameHelper = fileNameNoExt.Substring(0, dashPosition);
                     var teethHelper = fileNameNoExt.Substring(dashPosition + 1);
 
-                    testStlNames.Add(fileNameHelper + extension);
+                    testPlyNames.Add(fileNameHelper + extension);
                     if (!teethHelper.Equals("hs", StringComparison.InvariantCultureIgnoreCase)) {
-                        testStlNames.Add(fileNameHelper + "-hs" + extension);
+                        testPlyNames.Add(fileNameHelper + "-hs" + extension);
                     }
                 }
 
-                var stlFileFound = false;
-                foreach (var plyFileName in testStlNames) {
+                var plyFileFound = false;
+                foreach (var plyFileName in testPlyNames) {
                     var plyFilePath = Path.Combine(projectFolder, plyFileName);
                     if (File.Exists(plyFilePath)) {
-                        stlFileFound = true;
+                        plyFileFound = true;
                         break;
                     }
                 }
 
-                if (!stlFileFound) {
+                if (!plyFileFound) {
                     return false;
                 }
             }
@@ -305,14 +300,8 @@ namespace SylaNex.ThreeM.Model {
         public static ThreeMProject LoadProject(string fileName) {
             var xmlser = ConfigBase.GetXmlSerializer(typeof(ThreeMProject));
             ThreeMProject project = null;
-            try {
-                // Deserialization and file errors reach the caller unchanged.
-                using (var stream = new FileStream(fileName, FileMode.Open, FileAccess.Read)) {
-                    project = (ThreeMProject)xmlser.Deserialize(stream);
-                }
-            }
-            catch (Exception) {
-                throw;
+            using (var stream = new FileStream(fileName, FileMode.Open, FileAccess.Read)) {
+                project = (ThreeMProject)xmlser.Deserialize(stream);
             }
 
             // Set after deserializing, so the path that was opened always wins over any stored
