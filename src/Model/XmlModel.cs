@@ -72,7 +72,6 @@ namespace SylaNex.ThreeM.Model {
                 separator = Environment.NewLine;
             }
 
-            var str = "";
             var additions = new List<string>();
 
             if (!string.IsNullOrEmpty(Name)) {
@@ -117,7 +116,7 @@ namespace SylaNex.ThreeM.Model {
                 additions.Add(Email);
             }
 
-            str = string.Join(separator, additions.ToArray());
+            var str = string.Join(separator, additions.ToArray());
 
             if (string.IsNullOrEmpty(str)) {
                 return "-";
@@ -351,16 +350,14 @@ namespace SylaNex.ThreeM.Model {
             _teeth = new List<Tooth>();
 
             // store general material properties for all teeth
-            var materials = GetMaterial();
-
-            var listToSort = new List<int>(ToothNumberList);
+            var material = GetMaterial();
 
             // supporting abutments
             foreach (var tn in ToothNumberList) {
                 var t = new Tooth();
                 t.ToothId = tn;
                 t.RestorationType = RestorationType;
-                t.Material = materials;
+                t.Material = material;
                 _teeth.Add(t);
             }
             // add pontics
@@ -368,7 +365,7 @@ namespace SylaNex.ThreeM.Model {
                 var t = new Tooth();
                 t.ToothId = tn;
                 t.RestorationType = Mappings.MappingDB.PonticPlaceholder;
-                t.Material = materials;
+                t.Material = material;
                 _teeth.Add(t);
             }
 
