@@ -115,7 +115,7 @@ namespace SylaNex.ThreeM.Model.Mappings {
             }
             else {
                 // find mapping Reco
-                return ReconstructionTypeMappings.FirstOrDefault(rt => rt.TypeImport.TypeId == id); ;
+                return ReconstructionTypeMappings.FirstOrDefault(rt => rt.TypeImport.TypeId == id);
             }
         }
 
@@ -129,7 +129,7 @@ namespace SylaNex.ThreeM.Model.Mappings {
             }
 
             // find mapping material
-            var m = MaterialMappings.FirstOrDefault(rt => rt.MaterialImport.MaterialId == id);
+            var m = MaterialMappings.FirstOrDefault(mm => mm.MaterialImport.MaterialId == id);
             if (m == null) {
                 return null;
             }
