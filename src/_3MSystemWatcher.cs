@@ -57,7 +57,6 @@ namespace SylaNex.ThreeM
                 _log.InfoFormat("Processing file/directory '{0}'.", fileNameOrDirectory);
 
                 //check if we are in the base watch dir
-                string rest = fileNameOrDirectory;
                 string projectDir = null;
 
                 if (Directory.Exists(fileNameOrDirectory) && Path.GetDirectoryName(fileNameOrDirectory.TrimEnd('\\')) == _baseWatchDir.TrimEnd('\\'))
@@ -68,7 +67,7 @@ namespace SylaNex.ThreeM
                 {
                     // A file or nested folder path is reduced to its first component below the base
                     // directory. For example, base\case7\scan\a.stl gives base\case7.
-                    rest = rest.Replace(_baseWatchDir, "");
+                    string rest = fileNameOrDirectory.Replace(_baseWatchDir, "");
                     string[] pathComponents = rest.Split(new string[] { "\\" }, StringSplitOptions.RemoveEmptyEntries);
 
                     // An empty remainder means the event was for the base directory itself.

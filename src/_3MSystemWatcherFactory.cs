@@ -15,7 +15,7 @@ namespace SylaNex.ThreeM
         private static readonly ILog _log = LogManager.GetLogger("ScanImport02");
         
         private Dictionary<string, A3MSystemWatcher> _watcherCache = new Dictionary<string, A3MSystemWatcher>();
-        private object _object = new object();
+        private object _cacheLock = new object();
 
         public A3MSystemWatcher GetSystemWatcher(string watchDir, ScanImport02ImportMode importMode)
         {
@@ -62,7 +62,7 @@ namespace SylaNex.ThreeM
 
             // The check and the insert share one lock so that parallel callers never create two
             // watchers for one key.
-            lock (_object)
+            lock (_cacheLock)
             {
                 if (!_watcherCache.ContainsKey(cacheKey))
                 {
